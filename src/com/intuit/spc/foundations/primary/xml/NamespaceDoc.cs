@@ -1,0 +1,9 @@
+namespace Intuit.Spc.Foundations.Primary.Xml
+{
+    internal class NamespaceDoc
+    {
+        public NamespaceDoc()
+        {
+        }
+    }
+}
