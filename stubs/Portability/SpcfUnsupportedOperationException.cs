@@ -1,0 +1,12 @@
+// Replacement of SPC Foundations Portability, written for the SpcfForXml library (not the maker's code).
+namespace Intuit.Spc.Foundations.Portability
+{
+    using System;
+
+    public class SpcfUnsupportedOperationException : NotSupportedException
+    {
+        public SpcfUnsupportedOperationException(string message) : base(message)
+        {
+        }
+    }
+}
