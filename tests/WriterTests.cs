@@ -49,6 +49,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
         public void EndDocumentLeavesTheWriterReadyForAnother()
         {
             SpcfXmlWriter writer = SpcfXmlWriter.CreateInstance(new SpcfStringWriter(this.mOutput));
+            writer.WriteElementString("f", null);
             writer.WriteStartDocument("UTF-8", true);
             writer.WriteStartElement("a");
             writer.WriteStartElement("b");
@@ -56,7 +57,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
             writer.WriteStartDocument();
             writer.WriteElementString("c", "");
             writer.WriteEndDocument();
-            Assert.Equal("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\r\n\r\n<a><b/></a>\r\n"
+            Assert.Equal("<f/><?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\r\n\r\n<a><b/></a>\r\n"
                 + "<?xml version=\"1.0\"?>\r\n\r\n<c></c>\r\n", this.mOutput.ToString());
         }
 

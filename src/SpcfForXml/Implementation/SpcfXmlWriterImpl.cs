@@ -82,6 +82,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
 
             Write("<?xml version=" + mSettings.QuoteChar + "1.0" + mSettings.QuoteChar + "?>" + mSettings.EndOfLine + mSettings.EndOfLine);
             mDocStarted = true;
+            mRootElement = false; // a fragment written before does not count as this document's root
         }
 
         /// <summary>
@@ -108,6 +109,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
             text += "?>" + mSettings.EndOfLine + mSettings.EndOfLine;
             Write(text);
             mDocStarted = true;
+            mRootElement = false; // a fragment written before does not count as this document's root
         }
 
         /// <summary>
