@@ -4,6 +4,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
     using Intuit.Spc.Foundations.Portability.Reflect;
     using Intuit.Spc.Foundations.Portability.Util;
     using System;
+    using System.Globalization;
     using Xunit;
 
     public class ConvertTests
@@ -22,7 +23,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
         [InlineData(typeof(int), "-42")]
         [InlineData(typeof(float), "1.5")]
         [InlineData(typeof(double), "2.25")]
-        [InlineData(typeof(long), "9000000000")]
+        [InlineData(typeof(long), "-9000000000")]
         [InlineData(typeof(short), "-7")]
         [InlineData(typeof(byte), "255")]
         [InlineData(typeof(char), "c")]
@@ -32,9 +33,18 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
         [InlineData(typeof(SpcfUniqueId), "id-1")]
         public void ConvertsValuesToAndFromStrings(Type type, string text)
         {
-            object val = SpcfXmlConvert.ConvertStringTo(SpcfClass.CreateInstance(type), text);
-            Assert.IsType(type, val);
-            Assert.Equal(text, SpcfXmlConvert.ToString(val));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("sv-SE"); // decimal comma and a minus sign other than '-'
+            try
+            {
+                object val = SpcfXmlConvert.ConvertStringTo(SpcfClass.CreateInstance(type), text);
+                Assert.IsType(type, val);
+                Assert.Equal(text, SpcfXmlConvert.ToString(val));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

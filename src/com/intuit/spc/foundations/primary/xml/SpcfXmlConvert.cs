@@ -3,6 +3,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml
     using Intuit.Spc.Foundations.Portability;
     using Intuit.Spc.Foundations.Portability.Reflect;
     using System;
+    using System.Globalization;
 
     public abstract class SpcfXmlConvert
     {
@@ -114,11 +115,11 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             }
             if (toType.IsSameOrSubclassOf(typeof(float)) || toType.IsSameOrSubclassOf(typeof(float)))
             {
-                return Convert.ToSingle((string) fromObj);
+                return Convert.ToSingle((string) fromObj, CultureInfo.InvariantCulture);
             }
             if (toType.IsSameOrSubclassOf(typeof(double)) || toType.IsSameOrSubclassOf(typeof(double)))
             {
-                return Convert.ToDouble((string) fromObj);
+                return Convert.ToDouble((string) fromObj, CultureInfo.InvariantCulture);
             }
             if (toType.IsSameOrSubclassOf(typeof(long)) || toType.IsSameOrSubclassOf(typeof(long)))
             {
@@ -177,27 +178,27 @@ namespace Intuit.Spc.Foundations.Primary.Xml
 
         public static string ToStringValue(double val)
         {
-            return Convert.ToString(val);
+            return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
         public static string ToStringValue(short val)
         {
-            return Convert.ToString(val);
+            return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
         public static string ToStringValue(int val)
         {
-            return Convert.ToString(val);
+            return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
         public static string ToStringValue(long val)
         {
-            return Convert.ToString(val);
+            return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
         public static string ToStringValue(float val)
         {
-            return Convert.ToString(val);
+            return Convert.ToString(val, CultureInfo.InvariantCulture);
         }
 
         public static string ToStringValue(object o, SpcfClass classType)
