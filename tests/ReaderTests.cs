@@ -206,13 +206,13 @@ namespace Intuit.Spc.Foundations.Primary.Xml.Tests
         [Fact]
         public void CRReaderKeepsLineEnds()
         {
-            string xml = "<r>a\r\nb</r>";
+            string xml = "<!DOCTYPE r [<!ENTITY e 'x'>]><r>a\r\n&e;b</r>";
             RecordingHandler handler = new RecordingHandler();
             SpcfXmlReaderCRSettings settings = new SpcfXmlReaderCRSettings();
             settings.ContentHandler = handler;
             SpcfXmlReaderCR.CreateInstance(settings).Parse(new SpcfStringReader(xml));
-            Assert.Contains("Value a\r\nb", handler.mEvents);
-            Assert.Contains("Value a\nb", Parse(new SpcfXmlReaderSettings(), xml));
+            Assert.Contains("Value a\r\nxb", handler.mEvents);
+            Assert.Contains("Value a\nxb", Parse(new SpcfXmlReaderSettings(), xml));
         }
 
         [Fact]

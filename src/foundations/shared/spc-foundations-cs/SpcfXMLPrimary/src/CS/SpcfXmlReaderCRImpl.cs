@@ -20,6 +20,7 @@ using System; using Intuit.Spc.Foundations.Portability; using Intuit.Spc.Foundat
 			XmlTextReader reader = new XmlTextReader(new ReaderImpl(input));
 			reader.Normalization = false; // disallow line-ending normalization
 			reader.ProhibitDtd = settings.ProhibitDtd;
+			reader.EntityHandling = EntityHandling.ExpandEntities; // pass on the text of declared entities, as XmlReader does
 			
 			return reader; // validation and resolver settings are not applied to the XmlTextReader
 		}
