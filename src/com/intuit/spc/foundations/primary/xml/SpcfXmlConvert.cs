@@ -109,36 +109,36 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return fromObj;
             }
-            if (toType.IsSameOrSubclassOf(typeof(int)) || toType.IsSameOrSubclassOf(typeof(int)))
+            if (toType.IsSameOrSubclassOf(typeof(int)))
             {
                 return Convert.ToInt32((string) fromObj);
             }
-            if (toType.IsSameOrSubclassOf(typeof(float)) || toType.IsSameOrSubclassOf(typeof(float)))
+            if (toType.IsSameOrSubclassOf(typeof(float)))
             {
                 return Convert.ToSingle((string) fromObj, CultureInfo.InvariantCulture);
             }
-            if (toType.IsSameOrSubclassOf(typeof(double)) || toType.IsSameOrSubclassOf(typeof(double)))
+            if (toType.IsSameOrSubclassOf(typeof(double)))
             {
                 return Convert.ToDouble((string) fromObj, CultureInfo.InvariantCulture);
             }
-            if (toType.IsSameOrSubclassOf(typeof(long)) || toType.IsSameOrSubclassOf(typeof(long)))
+            if (toType.IsSameOrSubclassOf(typeof(long)))
             {
                 return Convert.ToInt64((string) fromObj);
             }
-            if (toType.IsSameOrSubclassOf(typeof(short)) || toType.IsSameOrSubclassOf(typeof(short)))
+            if (toType.IsSameOrSubclassOf(typeof(short)))
             {
                 return Convert.ToInt16((string) fromObj);
             }
-            if (toType.IsSameOrSubclassOf(typeof(byte)) || toType.IsSameOrSubclassOf(typeof(byte)))
+            if (toType.IsSameOrSubclassOf(typeof(byte)))
             {
                 return Convert.ToByte((string) fromObj);
             }
-            if (toType.IsSameOrSubclassOf(typeof(char)) || toType.IsSameOrSubclassOf(typeof(char)))
+            if (toType.IsSameOrSubclassOf(typeof(char)))
             {
                 char first = ((string) fromObj)[0];
                 return first;
             }
-            if (toType.IsSameOrSubclassOf(typeof(bool)) || toType.IsSameOrSubclassOf(typeof(bool)))
+            if (toType.IsSameOrSubclassOf(typeof(bool)))
             {
                 return Convert.ToBoolean((string) fromObj);
             }
@@ -216,21 +216,9 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return ToStringValue((int) o);
             }
-            if (classType.Equals(typeof(int)))
-            {
-                return ToStringValue((int) o);
-            }
             if (classType.Equals(typeof(short)))
             {
                 return ToStringValue((short) o);
-            }
-            if (classType.Equals(typeof(short)))
-            {
-                return ToStringValue((short) o);
-            }
-            if (classType.Equals(typeof(long)))
-            {
-                return ToStringValue((long) o);
             }
             if (classType.Equals(typeof(long)))
             {
@@ -240,14 +228,6 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return ToStringValue((float) o);
             }
-            if (classType.Equals(typeof(float)))
-            {
-                return ToStringValue((float) o);
-            }
-            if (classType.Equals(typeof(double)))
-            {
-                return ToStringValue((double) o);
-            }
             if (classType.Equals(typeof(double)))
             {
                 return ToStringValue((double) o);
@@ -256,21 +236,9 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return ToStringValue((byte) o);
             }
-            if (classType.Equals(typeof(byte)))
-            {
-                return ToStringValue((byte) o);
-            }
             if (classType.Equals(typeof(bool)))
             {
                 return ToStringValue((bool) o);
-            }
-            if (classType.Equals(typeof(bool)))
-            {
-                return ToStringValue((bool) o);
-            }
-            if (classType.Equals(typeof(char)))
-            {
-                return ToStringValue((char) o);
             }
             if (classType.Equals(typeof(char)))
             {
