@@ -2,6 +2,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml
 {
     using Intuit.Spc.Foundations.Portability;
     using Intuit.Spc.Foundations.Portability.Reflect;
+    using Intuit.Spc.Foundations.Portability.Util;
     using System;
     using System.Globalization;
 
@@ -135,8 +136,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             }
             if (toType.IsSameOrSubclassOf(typeof(char)))
             {
-                char first = ((string) fromObj)[0];
-                return first;
+                return ((string) fromObj)[0];
             }
             if (toType.IsSameOrSubclassOf(typeof(bool)))
             {
@@ -146,9 +146,9 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return GetEnumValueOf(toType, (string) fromObj);
             }
-            if (toType.IsSameOrSubclassOf(typeof(Intuit.Spc.Foundations.Portability.Util.SpcfCalendar)))
+            if (toType.IsSameOrSubclassOf(typeof(SpcfCalendar)))
             {
-                return Intuit.Spc.Foundations.Portability.Util.SpcfCalendar.FromISO8601((string) fromObj);
+                return SpcfCalendar.FromISO8601((string) fromObj);
             }
             if (toType.IsSameOrSubclassOf(typeof(SpcfUniqueId)))
             {
@@ -244,9 +244,9 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             {
                 return ToStringValue((char) o);
             }
-            if (classType.IsSameOrSubclassOf(typeof(Intuit.Spc.Foundations.Portability.Util.SpcfCalendar)))
+            if (classType.IsSameOrSubclassOf(typeof(SpcfCalendar)))
             {
-                return ToStringValue((Intuit.Spc.Foundations.Portability.Util.SpcfCalendar) o);
+                return ToStringValue((SpcfCalendar) o);
             }
             if (classType.IsSameOrSubclassOf(typeof(SpcfUniqueId)))
             {
@@ -269,7 +269,7 @@ namespace Intuit.Spc.Foundations.Primary.Xml
             return val.ToString();
         }
 
-        public static string ToStringValue(Intuit.Spc.Foundations.Portability.Util.SpcfCalendar calendar)
+        public static string ToStringValue(SpcfCalendar calendar)
         {
             return calendar.ToISO8601();
         }
