@@ -250,14 +250,12 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
                 throw new SpcfInvalidXmlException("No current open element was found.");
             }
 
-            string text = "";
             // check to see if the current element tag has to be closed
             if (mElementStack.Peek().IsEmpty())
             {
                 EndElementStartTag();
             }
-            text += val;
-            Write(text);
+            Write(val);
             mElementStack.Peek().mHasContent = true;
         }
 
@@ -330,8 +328,7 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
             {
                 throw new SpcfInvalidXmlException("A comment cannot contain \"--\" (double-hyphen)");
             }
-            string text2 = "<!--" + ((text != null) ? text : "") + "-->";
-            WriteSpecialInstructions(text2);
+            WriteSpecialInstructions("<!--" + ((text != null) ? text : "") + "-->");
         }
 
         /// <summary>
@@ -343,7 +340,8 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
             if (mForcedDocTable == null)
             {
                 mForcedDocTable = SpcfFactory.Instance.CreateHashMap<string, string>();
-            } mForcedDocTable.Add(uri, prefix);
+            }
+            mForcedDocTable.Add(uri, prefix);
         }
 
         /// <summary>
@@ -356,7 +354,8 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
             if (mForcedFragTable == null)
             {
                 mForcedFragTable = SpcfFactory.Instance.CreateHashMap<string, string>();
-            } mForcedFragTable.Add(uri, prefix);
+            }
+            mForcedFragTable.Add(uri, prefix);
         }
 
         /// <summary>
@@ -548,10 +547,8 @@ namespace Intuit.Spc.Foundations.PrimarySpecific.Xml
             {
                 qName = name;
             }
-            string text;
-            text = " " + qName + "=" + mSettings.QuoteChar +
-                SpcfXmlConvert.EncodeAttribute(val) + mSettings.QuoteChar;
-            Write(text);
+            Write(" " + qName + "=" + mSettings.QuoteChar +
+                SpcfXmlConvert.EncodeAttribute(val) + mSettings.QuoteChar);
         }
 
         private string DoPrefix(string uri, string suggestedPrefix, bool isElement)
